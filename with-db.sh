@@ -2,6 +2,7 @@
 # Starts a private MariaDB on 127.0.0.1 with a throwaway data folder, loads src/schema.sql,
 # runs the given command (by default the tests) against it, stops the server and exits with the command's status.
 set -u
+PATH=$PATH:/usr/sbin
 cd "$(dirname "$0")"
 if ! command -v mariadbd >/dev/null; then
   apt-get update && DEBIAN_FRONTEND=noninteractive apt-get install -y mariadb-server || exit 1
