@@ -187,7 +187,8 @@ namespace DRAMEVIA.DL.Tests
             var proceeds = chart.dataProceedChart.ToList();
             Assert.Equal(DateTime.Today.AddDays(-6).ToString("dd/MM"), proceeds[3].time);
             Assert.True(proceeds[3].quantity >= 99 && proceeds[1].quantity >= 50);
-            Assert.True(chart.dataUserChart.Last().quantity >= 1);
+            OverView week = _userDL.GetDataOverView(1);
+            Assert.Equal((week.new_user, week.bought_course, week.proceeds), ((int)chart.dataUserChart.Last().quantity, (int)chart.dataCourseChart.Last().quantity, proceeds[3].quantity));
             Assert.Contains(chart.dataCourseCategoryChart, c => c.time == "Ngữ pháp" && c.quantity >= 1);
         }
     }
