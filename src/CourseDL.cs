@@ -29,8 +29,7 @@ namespace DRAMEVIA.DL
         /// <returns>danh sách khóa học</returns>
         public List<Course> GetAllCourses()
         {
-            using IDbConnection dbConnection = _dbConnection = new MySqlConnection(_connectionString);
-            return _dbConnection.Query<Course>("SELECT * FROM course").ToList();
+            return GetAll().ToList();
         }
 
         /// <summary>

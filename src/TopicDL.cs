@@ -1,9 +1,6 @@
-using Dapper;
 using DRAMEVIA.Common.Entitis;
 using DRAMEVIA.DL.Interfaces;
-using MySqlConnector;
 using System.Collections.Generic;
-using System.Data;
 
 namespace DRAMEVIA.DL
 {
@@ -15,8 +12,7 @@ namespace DRAMEVIA.DL
         /// <returns></returns>
         public IEnumerable<Topic> GetAllTopics()
         {
-            using IDbConnection dbConnection = _dbConnection = new MySqlConnection(_connectionString);
-            return _dbConnection.Query<Topic>("SELECT * FROM topic");
+            return GetAll();
         }
     }
 }
