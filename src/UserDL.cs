@@ -47,11 +47,14 @@ namespace DRAMEVIA.DL
                 Topic topic = new Topic();
                 Lesson lesson = new Lesson();
                 sqlQuery = $"SELECT l.* FROM lesson l INNER JOIN topic t ON l.topic_id = t.id WHERE l.id = '{res.current_lesson_id}';";
-                lesson = _dbConnection.QueryFirst<Lesson>(sqlQuery);
-                topic.id = lesson.topic_id;
-                topic.list_lesson = new List<Lesson>();
-                topic.list_lesson.Add(lesson);
-                res.current_topic = topic;
+                lesson = _dbConnection.QueryFirstOrDefault<Lesson>(sqlQuery);
+                if (lesson != null)
+                {
+                    topic.id = lesson.topic_id;
+                    topic.list_lesson = new List<Lesson>();
+                    topic.list_lesson.Add(lesson);
+                    res.current_topic = topic;
+                }
                 sqlQuery = $"SELECT u.user_id,u.user_name,u.full_name, u.image, u.point FROM user u INNER JOIN follow f ON u.user_id = f.follower_id AND f.following_id = '{userId}';";
                 res.followers = _dbConnection.Query<User>(sqlQuery).ToList();
                 sqlQuery = $"SELECT u.user_id,u.user_name,u.full_name, u.image, u.point FROM user u INNER JOIN follow f ON u.user_id = f.following_id AND f.follower_id = '{userId}';";
@@ -316,9 +319,7 @@ namespace DRAMEVIA.DL
                 };
                 if (_dbConnection.Query<User>(sqlQuery, insertParameters) != null)
                 {
-                    sqlQuery = $"select COUNT(*) from cart;";
-                    var cartId = _dbConnection.QueryFirstOrDefault<int>(sqlQuery);
-                    sqlQuery = $"insert into cart values({cartId + 1}, current_date(), '{guid}'); ";
+                    sqlQuery = $"insert into cart (created_date, user_id) values(current_date(), '{guid}'); ";
                     _dbConnection.QueryFirstOrDefault<int>(sqlQuery);
                 }
             }

@@ -46,6 +46,11 @@ namespace DRAMEVIA.DL.Tests
             Assert.Equal(idol.user_id, profile.following.Single().user_id);
             Assert.Equal(user.email, _userDL.GetById(user.user_id).email);
             Assert.Null(_userDL.GetUserById(Guid.NewGuid()));
+            TestDb.Exec("UPDATE user SET current_lesson_id = (SELECT MAX(id) FROM lesson) WHERE user_id = @id", new { id = user.user_id.ToString() });
+            _userDL.UpdateUserCurrentLesson(user.user_id, 10, 1);
+            profile = _userDL.GetProfile(user.user_id);
+            Assert.Null(profile.current_topic);
+            Assert.Equal(fan.user_id, profile.followers.Single().user_id);
         }
 
         [Fact]
@@ -58,6 +63,9 @@ namespace DRAMEVIA.DL.Tests
         [Fact]
         public void RegisterUser_CreatesCartAndRefusesTakenNameOrEmail()
         {
+            User first = TestDb.NewUser();
+            TestDb.NewUser();
+            TestDb.Exec("DELETE FROM cart WHERE user_id = @id", new { id = first.user_id.ToString() });
             User user = TestDb.NewUser();
             Assert.Equal(1, _courseDL.AddToCart(user.user_id, 1));
             Assert.False(_userDL.RegisterUser(new ParamAuth { user_name = user.user_name, password = "x", email = "other@mail.vn" }));
