@@ -361,8 +361,7 @@ namespace DRAMEVIA.DL
             {
                 foreach(int item in listCourseId)
                 {
-                    String temp = String.Format("INSERT INTO bought_course ( user_id, course_id) VALUES ( '{0}', {1});", uerId, item);
-                    sqlQuery += temp;
+                    sqlQuery += String.Format("INSERT INTO bought_course ( user_id, course_id) VALUES ( '{0}', {1});", uerId, item);
                 }
                 res = _dbConnection.Execute(sqlQuery);
                 if (res > 0)
