@@ -298,7 +298,7 @@ namespace DRAMEVIA.DL
         {
             using IDbConnection dbConnection = _dbConnection = new MySqlConnection(_connectionString);
             bool res = true;
-            string sqlQuery = "SELECT * FROM user WHERE (user_name = @user_name " + "|| email = @email);";
+            string sqlQuery = "SELECT * FROM user WHERE (user_name = @user_name || email = @email);";
             var resAuth = _dbConnection.Query<User>(sqlQuery, new { user_name = param.user_name, email = param.email }).ToList();
             var guid = Guid.NewGuid();
             if (resAuth.Count > 0)
